@@ -97,6 +97,8 @@ public class GameManagerr : MonoBehaviour
         islevell=false;
         ispause=false;
         isgameover = false;
+        backwin.bw = false;
+        gameover.gm = false;
         upgear.SetActive(true);
         downgear.SetActive(false);
         backk.SetActive(false);
