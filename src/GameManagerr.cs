@@ -275,6 +275,7 @@ public class GameManagerr : MonoBehaviour
 		}
 		int intLevelTimer = (int)TempTimer;
 		  string formatedLevelTimer = string.Format("{0}:{1:00}", intLevelTimer / 60, intLevelTimer % 60);
+		timer.text = formatedLevelTimer;
 
 		
 		// notpausee is set once the level is won or lost, which blocks Escape from pausing an

@@ -48,22 +48,25 @@ public class menuscript : MonoBehaviour
 
     void Update()
     {
-        // These flags are re-read every frame and never cleared here, so while one stays true its
-        // level list is forced visible and another boundoff call is queued each frame.
+        // GameManagerr.Next sets one of these flags so that the menu opens on that mode's level
+        // list; each is cleared where its list is shown, so the list opens once.
         if (GameManagerr.islevell == true)
         {
             Invoke("boundoff", 2.55f);
             mode1Levels.SetActive(true);
+            GameManagerr.islevell = false;
         }
         if (GameManagerr.islevel2 == true)
         {
             Invoke("boundoff", 2.55f);
             mode2Levels.SetActive(true);
+            GameManagerr.islevel2 = false;
         }
         if (GameManagerr.islevel3 == true)
         {
             Invoke("boundoff", 2.55f);
             mode3Levels.SetActive(true);
+            GameManagerr.islevel3 = false;
         }
         // notquit is set while the mode or level screens are open, so Escape there does not raise
         // the quit prompt; once the prompt is open, Escape closes it instead.
