@@ -49,24 +49,28 @@ public class menuscript : MonoBehaviour
     void Update()
     {
         // GameManagerr.Next sets one of these flags so that the menu opens on that mode's level
-        // list; each is cleared where its list is shown, so the list opens once.
+        // list; each is cleared where its list is shown, so the list opens once. As on the level
+        // screens reached from play, Escape there does not raise the quit prompt.
         if (GameManagerr.islevell == true)
         {
             Invoke("boundoff", 2.55f);
             mode1Levels.SetActive(true);
             GameManagerr.islevell = false;
+            notquit = true;
         }
         if (GameManagerr.islevel2 == true)
         {
             Invoke("boundoff", 2.55f);
             mode2Levels.SetActive(true);
             GameManagerr.islevel2 = false;
+            notquit = true;
         }
         if (GameManagerr.islevel3 == true)
         {
             Invoke("boundoff", 2.55f);
             mode3Levels.SetActive(true);
             GameManagerr.islevel3 = false;
+            notquit = true;
         }
         // notquit is set while the mode or level screens are open, so Escape there does not raise
         // the quit prompt; once the prompt is open, Escape closes it instead.
