@@ -91,52 +91,70 @@ public class Game
         return o;
     }
 
-    /// <summary>Runs one command and at least one frame; a command that does not fit prints one line.</summary>
+    /// <summary>
+    /// Runs one command and at least one frame; its tap, key or contact comes in that frame after
+    /// Start, as Unity's input does. A command that does not fit prints one line.
+    /// </summary>
     public void Run(string line)
     {
         var w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
         if (w.Length == 0) return;
+        Action input = null;
+        var keys = new KeyCode[0];
         try
         {
             switch (w[0])
             {
-                case "click": Click(w[1], w.Length > 2 ? w[2] : null); break;
-                case "key": Engine.Frame(frame, Enum.Parse<KeyCode>(w[1])); return;
+                case "click": input = Click(w[1], w.Length > 2 ? w[2] : null); break;
+                case "key": keys = new[] { Enum.Parse<KeyCode>(w[1]) }; break;
                 case "hold":
-                case "release": One<RCCNGUIController>().gameObject.SendMessage("OnPress", w[0] == "hold"); break;
-                case "wheels":
-                    var grounds = w.Skip(1).Select(tag => tag == "air" ? null : GameObject.FindObjectsOfType(typeof(Collider)).Cast<Collider>()
-                        .First(c => c.tag == tag && !(c is WheelCollider))).ToArray();
-                    for (int i = 0; i < 4; i++) Named(new[] { "fr", "fl", "br", "bl" }[i]).GetComponent<WheelCollider>().ground = grounds[i];
+                case "release":
+                    var pedal = One<RCCNGUIController>().gameObject;
+                    input = () => pedal.SendMessage("OnPress", w[0] == "hold");
                     break;
-                case "touch": Named(w[1]).SendMessage("OnTriggerEnter", Named("car").GetComponent<Collider>()); break;
-                case "put": Named(w[1]).transform.position = new Vector3(Number(w[2]), Number(w[3]), Number(w[4])); break;
+                case "wheels":
+                    var grounds = w[1..5].Select(tag => tag == "air" ? null : GameObject.FindObjectsOfType(typeof(Collider)).Cast<Collider>()
+                        .First(c => c.tag == tag && !(c is WheelCollider))).ToArray();
+                    var wheels = new[] { "fr", "fl", "br", "bl" }.Select(name => Named(name).GetComponent<WheelCollider>()).ToArray();
+                    input = () => { for (int i = 0; i < 4; i++) wheels[i].ground = grounds[i]; };
+                    break;
+                case "touch":
+                    var trigger = Named(w[1]);
+                    var car = Named("car").GetComponent<Collider>();
+                    input = () => trigger.SendMessage("OnTriggerEnter", car);
+                    break;
+                case "put":
+                    var moved = Named(w[1]).transform;
+                    var place = new Vector3(Number(w[2]), Number(w[3]), Number(w[4]));
+                    input = () => moved.position = place;
+                    break;
                 case "stage":
                     if (w[1] != "forward" && w[1] != "reverse") throw new ArgumentException("the stage is forward or reverse");
                     GameManagerr.IsForwardStage = w[1] == "forward";
                     GameManagerr.IsReverseStage = w[1] == "reverse";
                     break;
-                case "wait": for (int i = 1; i < Number(w[1]) / frame; i++) Engine.Frame(frame); break;
+                case "wait": for (int i = 1; i < Math.Round(Number(w[1]) / frame); i++) Engine.Frame(frame); break;
                 case "show": break;
                 default: throw new ArgumentException("unknown command " + w[0]);
             }
-            Engine.Frame(frame);
-            if (w[0] == "show") Show();
         }
-        catch (Exception e) when (e is ArgumentException || e is FormatException || e is InvalidOperationException || e is IndexOutOfRangeException || e is NullReferenceException)
+        catch (Exception e) when (e is ArgumentException || e is FormatException || e is InvalidOperationException || e is IndexOutOfRangeException)
         {
             Console.WriteLine($"cannot do '{line}': {e.Message}");
+            return;
         }
+        Engine.Frame(frame, input, keys);
+        if (w[0] == "show") Show();
     }
 
-    static void Click(string method, string arg)
+    static Action Click(string method, string arg)
     {
         foreach (var s in Engine.Scripts())
         {
             var m = s.GetType().GetMethod(method);
             if (m == null || m.GetParameters().Length != (arg == null ? 0 : 1)) continue;
-            Engine.Call(s, method, arg == null ? new object[0] : new[] { Convert.ChangeType(arg, m.GetParameters()[0].ParameterType, CultureInfo.InvariantCulture) });
-            return;
+            var args = arg == null ? new object[0] : new[] { Convert.ChangeType(arg, m.GetParameters()[0].ParameterType, CultureInfo.InvariantCulture) };
+            return () => Engine.Call(s, method, args);
         }
         throw new ArgumentException("no button calls " + method);
     }

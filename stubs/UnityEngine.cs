@@ -41,14 +41,18 @@ namespace UnityEngine
             build(scenes[index]);
         }
 
-        /// <summary>One frame: Start, Update, due Invokes, LateUpdate and OnGUI, then a pending load.</summary>
-        public static void Frame(float seconds, params KeyCode[] keys)
+        /// <summary>
+        /// One frame: Start, the host's input of this frame (taps, contacts), Update, due Invokes,
+        /// LateUpdate and OnGUI, then a pending load.
+        /// </summary>
+        public static void Frame(float seconds, Action input = null, params KeyCode[] keys)
         {
             Time.deltaTime = seconds * Time.timeScale;
             time += Time.deltaTime;
             Input.keys = keys;
             labels.Clear();
             foreach (var s in Scripts().Where(s => !s.started)) { s.started = true; Call(s, "Start"); }
+            input?.Invoke();
             foreach (var s in Scripts()) Call(s, "Update");
             foreach (var i in invokes.Where(i => i.due <= time).ToList()) { invokes.Remove(i); Call(i.target, i.method); }
             foreach (var s in Scripts()) Call(s, "LateUpdate");
