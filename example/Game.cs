@@ -113,6 +113,7 @@ public class Game
                     input = () => pedal.SendMessage("OnPress", w[0] == "hold");
                     break;
                 case "wheels":
+                    if (w.Length != 5) throw new ArgumentException("wheels takes four grounds");
                     var grounds = w[1..5].Select(tag => tag == "air" ? null : GameObject.FindObjectsOfType(typeof(Collider)).Cast<Collider>()
                         .First(c => c.tag == tag && !(c is WheelCollider))).ToArray();
                     var wheels = new[] { "fr", "fl", "br", "bl" }.Select(name => Named(name).GetComponent<WheelCollider>()).ToArray();
