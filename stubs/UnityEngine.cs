@@ -69,13 +69,12 @@ namespace UnityEngine
         internal static void Later(MonoBehaviour target, string method, float seconds) => invokes.Add((target, method, time + seconds));
 
         /// <summary>Calls a method by name, private ones too, as Unity does; an error in it is printed, not thrown.</summary>
-        public static bool Call(object target, string method, params object[] args)
+        public static void Call(object target, string method, params object[] args)
         {
             var m = target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            if (m == null) return false;
+            if (m == null) return;
             try { m.Invoke(target, m.GetParameters().Length == 0 ? null : args); }
             catch (TargetInvocationException e) { Console.WriteLine($"[error] {target.GetType().Name}.{method}: {e.InnerException.Message}"); }
-            return true;
         }
     }
 
