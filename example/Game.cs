@@ -122,7 +122,8 @@ public class Game
                 case "touch":
                     var trigger = Named(w[1]);
                     var car = Named("car").GetComponent<Collider>();
-                    input = () => trigger.SendMessage("OnTriggerEnter", car);
+                    // Physics, and so its contacts, stand still while time is stopped, as in Unity.
+                    input = () => { if (Time.timeScale > 0) trigger.SendMessage("OnTriggerEnter", car); };
                     break;
                 case "put":
                     var moved = Named(w[1]).transform;

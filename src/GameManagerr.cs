@@ -322,7 +322,9 @@ public class GameManagerr : MonoBehaviour
 								
 							
 									// Advancing the static selection makes the next load of this
-									// scene start the following level.
+									// scene start the following level; after the last level it
+									// stays on the last.
+									if (levelsscript.selectlevel1 < TimeOfLevel.Count)
 									levelsscript.selectlevel1 = levelsscript.selectlevel1 + 1;
 									stop = true;
 								}
@@ -336,6 +338,7 @@ public class GameManagerr : MonoBehaviour
 							} else if (Application.loadedLevelName == "level2") {
 										if (stop == false) {
 									
+											if (levelsscript.selectlevel2 < TimeOfLevel.Count)
 											levelsscript.selectlevel2 = levelsscript.selectlevel2 + 1;
 											stop = true;
 										}
@@ -346,6 +349,7 @@ public class GameManagerr : MonoBehaviour
 							} else if (Application.loadedLevelName == "level3") {
 										if (stop == false) {
 										
+											if (levelsscript.selectlevel3 < TimeOfLevel.Count)
 											levelsscript.selectlevel3 = levelsscript.selectlevel3 + 1;
 											stop = true;
 										}
@@ -437,11 +441,13 @@ public class GameManagerr : MonoBehaviour
     }
 
     /// <summary>
-    /// isgameover doubles as the countdown stop. Resume clears it again.
+    /// isgameover doubles as the countdown stop, and time stands still, so the car and the win
+    /// and loss checks wait too. Resume clears both again.
     /// </summary>
     public void Pause()
     {
         ispause = true;
+        Time.timeScale = 0.0f;
 		
         hud2.SetActive(false);
         isgameover = true;
@@ -455,6 +461,7 @@ public class GameManagerr : MonoBehaviour
     public void Resume()
     {
         ispause = false;
+        Time.timeScale = 1.0f;
         hud2.SetActive(true );
         isgameover = false;
 		pausepanel.SetActive (false);

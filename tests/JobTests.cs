@@ -199,6 +199,10 @@ public class JobTests
         Assert.True(On("pausepanel"));
         Play("click Resume");
         Assert.False(On("pausepanel"));
+        Play("wheels fin fin fin fin", "wait 0.5", "click Pause", "wait 2");
+        Assert.False(On("gamewinpanel"));
+        Play("click Resume", "wait 1");
+        Assert.True(On("gamewinpanel") && !On("pausepanel"));
     }
 
     [Fact]
@@ -212,6 +216,9 @@ public class JobTests
         Assert.True(On("modes") && !On("mode3Levels"));
         Play("click mode3level 1", "click mainmenu", "show");
         Assert.True(Application.loadedLevelName == "mainmenu" && On("hud") && !On("mode3Levels"));
+        PlayerPrefs.SetInt("unlock3", 2);
+        var shown = Play("click mode3level 3", "wheels fin fin fin fin", "wait 1.2", "click restart", "show");
+        Assert.True(On("environment3") && Timer() == "2:00" && !shown.Contains("[error]"));
     }
 
     [Fact]
