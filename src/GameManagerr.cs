@@ -175,21 +175,21 @@ public class GameManagerr : MonoBehaviour
     {
       
 
-        WheelHit aHit;
-        fr.GetGroundHit(out aHit);
+        WheelHit frHit;
+        fr.GetGroundHit(out frHit);
       
 
-        WheelHit aaHit;
-        fl.GetGroundHit(out aaHit);
+        WheelHit flHit;
+        fl.GetGroundHit(out flHit);
  
 
-        WheelHit aaaHit;
-        br.GetGroundHit(out aaaHit);
+        WheelHit brHit;
+        br.GetGroundHit(out brHit);
 
 
 
-        WheelHit aaaaHit;
-        bl.GetGroundHit(out aaaaHit);
+        WheelHit blHit;
+        bl.GetGroundHit(out blHit);
 
 
 
@@ -199,13 +199,13 @@ public class GameManagerr : MonoBehaviour
         {
           
             
-            if (aHit.collider == null || aHit.collider.tag == "fin")
+            if (frHit.collider == null || frHit.collider.tag == "fin")
             {
-                if (aaHit.collider == null || aaHit.collider.tag == "fin")
+                if (flHit.collider == null || flHit.collider.tag == "fin")
                 {
-                    if (aaaHit.collider == null || aaaHit.collider.tag == "fin")
+                    if (brHit.collider == null || brHit.collider.tag == "fin")
                     {
-                        if (aaaaHit.collider == null || aaaaHit.collider.tag == "fin")
+                        if (blHit.collider == null || blHit.collider.tag == "fin")
                         {
                             return true;
                         }
@@ -222,26 +222,26 @@ public class GameManagerr : MonoBehaviour
         else if(IsReverseStage )
         {
 
-            fr.GetGroundHit(out aHit);
+            fr.GetGroundHit(out frHit);
           
 
-            fl.GetGroundHit(out aaHit);
+            fl.GetGroundHit(out flHit);
           
 
-            br.GetGroundHit(out aaaHit);
+            br.GetGroundHit(out brHit);
            
 
-            bl.GetGroundHit(out aaaaHit);
+            bl.GetGroundHit(out blHit);
 
           
             // On reverse stages the rear wheels must touch "backwin" instead of "fin".
-            if (aHit.collider == null || aHit.collider.tag == "fin")
+            if (frHit.collider == null || frHit.collider.tag == "fin")
             {
-                if (aaHit.collider == null || aaHit.collider.tag == "fin")
+                if (flHit.collider == null || flHit.collider.tag == "fin")
                 {
-                    if (aaaHit.collider == null || aaaHit.collider.tag == "backwin")
+                    if (brHit.collider == null || brHit.collider.tag == "backwin")
                     {
-                        if (aaaaHit.collider == null || aaaaHit.collider.tag == "backwin")
+                        if (blHit.collider == null || blHit.collider.tag == "backwin")
                         {
                             return true;
                         }
