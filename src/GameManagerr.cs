@@ -12,7 +12,7 @@ public class GameManagerr : MonoBehaviour
     public static bool islevell;
     public static bool islevel2;
     public static bool islevel3;
-    AudioSource[] hinges;
+    AudioSource[] audioSources;
 	bool stop;
 	
 
@@ -263,13 +263,13 @@ public class GameManagerr : MonoBehaviour
 		// leaves them unchanged. This runs every frame, so sources created later also follow the
 		// setting.
 		if (PlayerPrefs.GetInt ("playsound") == 2) {
-			hinges  = (AudioSource[]) GameObject.FindObjectsOfType (typeof(AudioSource));
-			foreach (AudioSource s in hinges) {
+			audioSources  = (AudioSource[]) GameObject.FindObjectsOfType (typeof(AudioSource));
+			foreach (AudioSource s in audioSources) {
 				s.enabled = false;
 			}
 		} else if (PlayerPrefs.GetInt ("playsound") == 0) {
-			hinges  = (AudioSource[]) GameObject.FindObjectsOfType (typeof(AudioSource));
-			foreach (AudioSource s in hinges) {
+			audioSources  = (AudioSource[]) GameObject.FindObjectsOfType (typeof(AudioSource));
+			foreach (AudioSource s in audioSources) {
 				s.enabled = true ;
 			}
 		}
@@ -360,8 +360,8 @@ public class GameManagerr : MonoBehaviour
 							}
 				gamewin = true;
 
-				hinges = (AudioSource[]) GameObject.FindObjectsOfType (typeof(AudioSource));
-				foreach (AudioSource s in hinges) {
+				audioSources = (AudioSource[]) GameObject.FindObjectsOfType (typeof(AudioSource));
+				foreach (AudioSource s in audioSources) {
 					s.enabled = false ;
 				}
 
@@ -396,8 +396,8 @@ public class GameManagerr : MonoBehaviour
 				
 				hud2.SetActive(false);
 		
-				hinges = (AudioSource[]) GameObject.FindObjectsOfType (typeof(AudioSource));
-				foreach (AudioSource s in hinges) {
+				audioSources = (AudioSource[]) GameObject.FindObjectsOfType (typeof(AudioSource));
+				foreach (AudioSource s in audioSources) {
 					s.enabled = false ;
 				}
 			}
