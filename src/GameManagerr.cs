@@ -171,7 +171,7 @@ public class GameManagerr : MonoBehaviour
     /// True only when every wheel touches nothing or a collider tagged "fin". A wheel in the air
     /// therefore counts as inside the spot.
     /// </summary>
-    bool isoffroad()
+    bool isonspot()
     {
       
 
@@ -300,7 +300,7 @@ public class GameManagerr : MonoBehaviour
 
         
 
-        if (isoffroad())
+        if (isonspot())
         {
             // wintime is never reset when the car leaves the spot. One second in total, not in a
             // row, wins.
