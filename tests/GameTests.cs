@@ -7,12 +7,12 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>Each test plays the example's scenes with the example's commands, as a player would.</summary>
-public class JobTests
+public class GameTests
 {
     readonly StringWriter printed = new StringWriter();
     readonly Game game;
 
-    public JobTests()
+    public GameTests()
     {
         Console.SetOut(printed);
         game = new Game();
